@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="false" CodeFile="StorePrint.aspx.cs" Inherits="Store_StorePrint" %>
+<%@ Page Language="C#" AutoEventWireup="false" CodeBehind="StorePrint.aspx.cs" Inherits="Store_StorePrint" %>
 
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
@@ -8,6 +8,7 @@
     <link href="../CSS/StyleReport.css" rel="stylesheet" type="text/css" />
     <link rel="shortcut icon" href="../img/favicon.ico" />
     <link href="../css/EMRPatientRecord.css" rel="stylesheet" type="text/css" />
+    <script src="Scripts/ShowError.js" type="text/javascript"></script>
 </head>
 <body>
     <form id="frmPrintPreview" runat="server">

@@ -18,6 +18,38 @@ using Microsoft.VisualBasic;
 
 public partial class Store_StorePrint : System.Web.UI.Page
 {
+    GenFunction objGenFun = new GenFunction();
+
+    override protected void OnInit(EventArgs e)
+    {
+        this.Load += new EventHandler(this.Page_Load);
+        base.OnInit(e);
+    }
+
+    /// <summary>
+    /// Fills the print template of the query's Type (MR medicine requests, S store issue, SS
+    /// store-to-store issue, anything else direct issue) for the slip SlNo.
+    /// </summary>
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        if (Request.QueryString["StoreCounter"] != null)
+        {
+            Session["StoreCounter"] = Request.QueryString["StoreCounter"];
+        }
+        string type = Request.QueryString["Type"];
+        string fileData;
+        if (type == "MR")
+        {
+            fileData = File.ReadAllText(Server.MapPath("~/Templates/MedicineRequestPrint.htm"));
+            GetMedicineRequestDetails(ref fileData);
+        }
+        else
+        {
+            fileData = File.ReadAllText(Server.MapPath(type == "S" ? "~/Templates/StoreIssuePrint.htm" : type == "SS" ? "~/Templates/StoreToStoreIssuePrint.htm" : "~/Templates/DirectStoreIssuePrint.htm"));
+            GetStoreIssueDetails(ref fileData, Request.QueryString["SlNo"], type);
+        }
+        PrintAreaDiv.InnerHtml = fileData;
+    }
 
     /// <summary>
     /// _FileData goes in as the print template and comes out with its placeholders replaced.
