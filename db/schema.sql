@@ -1,4 +1,5 @@
--- The tables that PharmacyStoreBLL reads. Safe to load again: nothing is dropped.
+-- The tables that PharmacyStoreBLL reads, on PostgreSQL, which stands in for the original database
+-- server. Safe to load again: nothing is dropped.
 
 -- HON_: hospital settings; every store print reads the first row.
 CREATE TABLE IF NOT EXISTS hospital (
