@@ -173,8 +173,9 @@ public partial class Store_StorePrint : System.Web.UI.Page
                                     if (bThreeCategory)
                                     {
                                         // In three-letter category mode, only the first three
-                                        // characters of the category are printed, upper-cased.
-                                        sbBody.AppendLine("<td style='" + objField.ItemStyle + objTable.ItemDefaultCellStyle + "'>" + dtReport.Rows[i]["MEDCAT"].ToString().Substring(0,3).ToUpper() + "</td>");
+                                        // characters of the category (all of a shorter one) are
+                                        // printed, upper-cased.
+                                        sbBody.AppendLine("<td style='" + objField.ItemStyle + objTable.ItemDefaultCellStyle + "'>" + Strings.Left(dtReport.Rows[i]["MEDCAT"].ToString(), 3).ToUpper() + "</td>");
                                     }
                                     else
                                     {
@@ -193,7 +194,7 @@ public partial class Store_StorePrint : System.Web.UI.Page
                                 case "Batch":
                                     // A null batch number gives an empty cell. A present batch
                                     // number is printed only when BATCHRQD is not null and is not
-                                    // "N".
+                                    // "N"; otherwise its cell is empty too.
                                     if (!Information.IsDBNull(dtReport.Rows[i]["BATCHNO"]))
                                     {
                                         if (!Information.IsDBNull(dtReport.Rows[i]["BATCHRQD"]))
@@ -206,6 +207,10 @@ public partial class Store_StorePrint : System.Web.UI.Page
                                             {
                                                 sbBody.AppendLine("<td style='" + objField.ItemStyle + objTable.ItemDefaultCellStyle + "'>" + dtReport.Rows[i]["BATCHNO"].ToString().ToUpper() + "</td>");
                                             }
+                                        }
+                                        else
+                                        {
+                                            sbBody.AppendLine("<td style='" + objField.ItemStyle + objTable.ItemDefaultCellStyle + "'></td>");
                                         }
                                     }
                                     else

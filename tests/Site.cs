@@ -35,11 +35,17 @@ static class Site
         DataAccess.GetDataTable(sql);
     }
 
-    public static string ErrorLog()
+    // A file of the site's src folder, such as "App_Data/ErrorLog.txt".
+    public static string SrcFile(string name)
     {
         string dir = AppDomain.CurrentDomain.BaseDirectory;
         while (!File.Exists(Path.Combine(dir, "src", "Web.config")))
             dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
-        return File.ReadAllText(Path.Combine(dir, "src", "App_Data", "ErrorLog.txt"));
+        return Path.Combine(dir, "src", name);
+    }
+
+    public static string ErrorLog()
+    {
+        return File.ReadAllText(SrcFile("App_Data/ErrorLog.txt"));
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Linq;
 using Xunit;
 
 // The store issue (S), store-to-store issue (SS) and direct issue (D) prints, over HTTP.
@@ -11,14 +13,17 @@ public class StoreIssuePrintTests
             INSERT INTO manufacturer VALUES ('T-M1', 'cipla ltd') ON CONFLICT DO NOTHING;
             INSERT INTO rack VALUES ('T-R1', 'rack a') ON CONFLICT DO NOTHING;
             INSERT INTO item VALUES ('T-I1', 'pcm', 'paracetamol', 'tablet', 'Y', 'T-M1', 'T-R1', 2.5, 1.75, 3),
-                                    ('T-I2', 'amx', 'amoxicillin', 'capsule', 'N', NULL, NULL, 10, 8, NULL) ON CONFLICT DO NOTHING;
+                                    ('T-I2', 'amx', 'amoxicillin', 'capsule', 'N', NULL, NULL, 10, 8, NULL),
+                                    ('T-I4', 'ors', 'oral salts', 'iv', NULL, NULL, NULL, 1, 1, NULL) ON CONFLICT DO NOTHING;
             DELETE FROM store_issue WHERE sic_slno LIKE 'T-%';
             INSERT INTO store_issue VALUES
               ('S', 'T-1', 2, NULL, 'T-I2', 'X9', NULL, 'N', 5, 5, 5, 40.5, 'ind-7', '2026-12-01 15:30'),
               ('S', 'T-1', 1, NULL, 'T-I1', 'B12', '2027-05-31', 'S', 2, 20, 30, 50, 'ind-7', '2026-12-01 15:30'),
               ('SS', 'T-1', 1, 'T-MRP', 'T-I1', 'B12', '2027-05-31', 'B', 1, 10, 12, NULL, 'ind-8', NULL),
               ('SS', 'T-1', 2, 'T-MRP', 'T-I2', NULL, NULL, 'N', 3, 3, 3, NULL, 'ind-8', NULL),
-              ('D', 'T-1', 1, 'T-PRATE', 'T-I1', 'B12', '2027-05-31', 'N', 4, 4, NULL, NULL, NULL, NULL);");
+              ('D', 'T-1', 1, 'T-PRATE', 'T-I1', 'B12', '2027-05-31', 'N', 4, 4, NULL, NULL, NULL, NULL),
+              ('S', 'T-2', 1, NULL, 'T-I1', 'B12', NULL, 'N', 1, 1, 1, 2.5, NULL, NULL),
+              ('S', 'T-2', 2, NULL, 'T-I4', 'B7', NULL, 'N', 1, 1, 1, 1, NULL, NULL);");
     }
 
     [Fact]
@@ -36,6 +41,25 @@ public class StoreIssuePrintTests
             Assert.Contains("Indent No: Ind-7 ", page);
             Assert.Contains("Request Date: 01/12/2026 03:30 PM", page);
             Assert.DoesNotContain("ShowError('Error'", page);
+        }
+    }
+
+    [Fact]
+    public void ThreeLetterCategoriesAndUnflaggedBatchesKeepEveryCell()
+    {
+        string template = Site.SrcFile("Templates/StoreIssuePrint.htm"), text = File.ReadAllText(template);
+        try
+        {
+            File.WriteAllText(template, "<!--[CategoryInThree=Y]-->" + text);
+            var rows = Site.Rows(Site.Get("Type=S&SlNo=T-2&StoreCounter=T-MRP"));
+            Assert.Equal(4, rows.Count);
+            Assert.Equal("TAB", rows[1][2]);
+            Assert.Equal(new[] { "2", "Ors", "IV", "ORAL SALTS", "", "", "" }, rows[2].Take(7));
+            Assert.Equal(16, rows[2].Length);
+        }
+        finally
+        {
+            File.WriteAllText(template, text);
         }
     }
 
