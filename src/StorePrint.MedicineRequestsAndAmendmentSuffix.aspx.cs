@@ -32,6 +32,7 @@ public partial class Store_StorePrint : System.Web.UI.Page
             DataTable dt = new DataTable();
 
             GenFunction objGenFun = new GenFunction();
+
             int sno = 0;
             StringBuilder sb = new StringBuilder();
 
@@ -65,7 +66,7 @@ public partial class Store_StorePrint : System.Web.UI.Page
                         // The field style and the table default style are joined with nothing
                         // between them. Each field style therefore has to end so that the default
                         // style can follow it directly.
-                        sb.AppendLine("<th style='" + printfield.HeaderStyle + (printtable.HeaderDefaultCellStyle + "'>" + printfield.Title + "</th>"));
+                        sb.AppendLine("<th style='" + printfield.HeaderStyle + printtable.HeaderDefaultCellStyle + "'>" + printfield.Title + "</th>");
 
                     }
                 }
@@ -96,31 +97,31 @@ public partial class Store_StorePrint : System.Web.UI.Page
                                 case "Sl#":
                                     // The serial number is an integer, so it is written without
                                     // HTML encoding.
-                                    sb.AppendLine("<td style='" + printfield.ItemStyle + (printtable.ItemDefaultCellStyle + "'>" + sno) + "</td>");
+                                    sb.AppendLine("<td style='" + printfield.ItemStyle + printtable.ItemDefaultCellStyle + "'>" + sno + "</td>");
 
                                     break;
                                 case "Date":
                                     // The date is written as dd/MM/yyyy. It is the only data
                                     // column here that is not HTML-encoded.
-                                    sb.AppendLine("<td style='" + printfield.ItemStyle + (printtable.ItemDefaultCellStyle + "'>" + Strings.StrConv((new GenFunction().GetDateString(Convert.ToDateTime(dt.Rows[i]["NRD_DATE"]), "dd/MM/yyyy")), VbStrConv.ProperCase)) + "</td>");
+                                    sb.AppendLine("<td style='" + printfield.ItemStyle + printtable.ItemDefaultCellStyle + "'>" + Strings.StrConv(new GenFunction().GetDateString(Convert.ToDateTime(dt.Rows[i]["NRD_DATE"]), "dd/MM/yyyy"), VbStrConv.ProperCase) + "</td>");
 
                                     break;
                                 case "Doctor":
                                     // Free-text database values are HTML-encoded because they are
                                     // inserted straight into markup.
-                                    sb.AppendLine("<td style='" + printfield.ItemStyle + (printtable.ItemDefaultCellStyle + "'>" + HttpUtility.HtmlEncode(Strings.StrConv((dt.Rows[i]["DOC_NAME"].ToString()), VbStrConv.Uppercase))) + "</td>");
+                                    sb.AppendLine("<td style='" + printfield.ItemStyle + printtable.ItemDefaultCellStyle + "'>" + HttpUtility.HtmlEncode(Strings.StrConv(dt.Rows[i]["DOC_NAME"].ToString(), VbStrConv.Uppercase)) + "</td>");
 
                                     break;
                                 case "Medicine":
-                                    sb.AppendLine("<td style='" + printfield.ItemStyle + (printtable.ItemDefaultCellStyle + "'>" + HttpUtility.HtmlEncode(Strings.StrConv((dt.Rows[i]["NRC_DESC"].ToString()), VbStrConv.ProperCase))) + "</td>");
+                                    sb.AppendLine("<td style='" + printfield.ItemStyle + printtable.ItemDefaultCellStyle + "'>" + HttpUtility.HtmlEncode(Strings.StrConv(dt.Rows[i]["NRC_DESC"].ToString(), VbStrConv.ProperCase)) + "</td>");
 
                                     break;
                                 case "SubStituteBrand":
                                     // A DBNull value still writes an empty cell, so the columns
                                     // stay aligned with the header.
-                                    if (!(Information.IsDBNull(dt.Rows[i]["itemname"])))
+                                    if (!Information.IsDBNull(dt.Rows[i]["itemname"]))
                                     {
-                                        sb.AppendLine("<td style='" + printfield.ItemStyle + (printtable.ItemDefaultCellStyle + "'>" + HttpUtility.HtmlEncode(Strings.StrConv((dt.Rows[i]["itemname"].ToString()), VbStrConv.Uppercase))) + "</td>");
+                                        sb.AppendLine("<td style='" + printfield.ItemStyle + printtable.ItemDefaultCellStyle + "'>" + HttpUtility.HtmlEncode(Strings.StrConv(dt.Rows[i]["itemname"].ToString(), VbStrConv.Uppercase)) + "</td>");
                                     }
                                     else
                                     {
@@ -132,13 +133,13 @@ public partial class Store_StorePrint : System.Web.UI.Page
                                 case "Qty":
                                     // Convert.ToString turns DBNull into an empty string, so
                                     // quantity needs no separate null check.
-                                    sb.AppendLine(((((("<td style='" + printfield.ItemStyle + printtable.ItemDefaultCellStyle) + "'>") + HttpUtility.HtmlEncode(Convert.ToString(dt.Rows[i]["NRN_QTY"]))) + "</td>")));
+                                    sb.AppendLine("<td style='" + printfield.ItemStyle + printtable.ItemDefaultCellStyle + "'>" + HttpUtility.HtmlEncode(Convert.ToString(dt.Rows[i]["NRN_QTY"])) + "</td>");
 
                                     break;
                                 case "Manufacturer":
-                                    if (!(Information.IsDBNull(dt.Rows[i]["NRC_MANUFACTURER"])))
+                                    if (!Information.IsDBNull(dt.Rows[i]["NRC_MANUFACTURER"]))
                                     {
-                                        sb.AppendLine("<td style='" + printfield.ItemStyle + (printtable.ItemDefaultCellStyle + "'>" + HttpUtility.HtmlEncode(Strings.StrConv((dt.Rows[i]["NRC_MANUFACTURER"].ToString()), VbStrConv.Uppercase))) + "</td>");
+                                        sb.AppendLine("<td style='" + printfield.ItemStyle + printtable.ItemDefaultCellStyle + "'>" + HttpUtility.HtmlEncode(Strings.StrConv(dt.Rows[i]["NRC_MANUFACTURER"].ToString(), VbStrConv.Uppercase)) + "</td>");
                                     }
                                     else
                                     {
@@ -147,9 +148,9 @@ public partial class Store_StorePrint : System.Web.UI.Page
 
                                     break;
                                 case "PharmacologyDetl":
-                                    if (!(Information.IsDBNull(dt.Rows[i]["NRC_PHARMACOLOGYDETL"])))
+                                    if (!Information.IsDBNull(dt.Rows[i]["NRC_PHARMACOLOGYDETL"]))
                                     {
-                                        sb.AppendLine("<td style='" + printfield.ItemStyle + (printtable.ItemDefaultCellStyle + "'>" + HttpUtility.HtmlEncode(Strings.StrConv((dt.Rows[i]["NRC_PHARMACOLOGYDETL"].ToString()), VbStrConv.Uppercase))) + "</td>");
+                                        sb.AppendLine("<td style='" + printfield.ItemStyle + printtable.ItemDefaultCellStyle + "'>" + HttpUtility.HtmlEncode(Strings.StrConv(dt.Rows[i]["NRC_PHARMACOLOGYDETL"].ToString(), VbStrConv.Uppercase)) + "</td>");
                                     }
                                     else
                                     {
@@ -159,9 +160,9 @@ public partial class Store_StorePrint : System.Web.UI.Page
                                     break;
                                 case "Supplier":
 
-                                    if (!(Information.IsDBNull(dt.Rows[i]["NRC_SUPPLIER"])))
+                                    if (!Information.IsDBNull(dt.Rows[i]["NRC_SUPPLIER"]))
                                     {
-                                        sb.AppendLine("<td style='" + printfield.ItemStyle + (printtable.ItemDefaultCellStyle + "'>" + HttpUtility.HtmlEncode(Strings.StrConv((dt.Rows[i]["NRC_SUPPLIER"].ToString()), VbStrConv.Uppercase))) + "</td>");
+                                        sb.AppendLine("<td style='" + printfield.ItemStyle + printtable.ItemDefaultCellStyle + "'>" + HttpUtility.HtmlEncode(Strings.StrConv(dt.Rows[i]["NRC_SUPPLIER"].ToString(), VbStrConv.Uppercase)) + "</td>");
                                     }
                                     else
                                     {
@@ -171,9 +172,9 @@ public partial class Store_StorePrint : System.Web.UI.Page
                                     break;
                                 case "Generic":
 
-                                    if (!(Information.IsDBNull(dt.Rows[i]["NRC_GENERIC_DESC"])))
+                                    if (!Information.IsDBNull(dt.Rows[i]["NRC_GENERIC_DESC"]))
                                     {
-                                        sb.AppendLine("<td style='" + printfield.ItemStyle + (printtable.ItemDefaultCellStyle + "'>" + HttpUtility.HtmlEncode(Strings.StrConv((dt.Rows[i]["NRC_GENERIC_DESC"].ToString()), VbStrConv.Uppercase))) + "</td>");
+                                        sb.AppendLine("<td style='" + printfield.ItemStyle + printtable.ItemDefaultCellStyle + "'>" + HttpUtility.HtmlEncode(Strings.StrConv(dt.Rows[i]["NRC_GENERIC_DESC"].ToString(), VbStrConv.Uppercase)) + "</td>");
                                     }
                                     else
                                     {
@@ -184,9 +185,9 @@ public partial class Store_StorePrint : System.Web.UI.Page
 
                                 case "Remark":
 
-                                    if (!(Information.IsDBNull(dt.Rows[i]["NRC_REMARKS"])))
+                                    if (!Information.IsDBNull(dt.Rows[i]["NRC_REMARKS"]))
                                     {
-                                        sb.AppendLine("<td style='" + printfield.ItemStyle + (printtable.ItemDefaultCellStyle + "'>" + HttpUtility.HtmlEncode(Strings.StrConv((dt.Rows[i]["NRC_REMARKS"].ToString()), VbStrConv.Uppercase))) + "</td>");
+                                        sb.AppendLine("<td style='" + printfield.ItemStyle + printtable.ItemDefaultCellStyle + "'>" + HttpUtility.HtmlEncode(Strings.StrConv(dt.Rows[i]["NRC_REMARKS"].ToString(), VbStrConv.Uppercase)) + "</td>");
                                     }
                                     else
                                     {
