@@ -29,16 +29,14 @@ public partial class Store_StorePrint : System.Web.UI.Page
     {
         try
         {
-            DataTable dt = new DataTable();
-
-            GenFunction objGenFun = new GenFunction();
+            DataTable dt;
 
             int sno = 0;
             StringBuilder sb = new StringBuilder();
 
             PharmacyStoreBLL objPharm = new PharmacyStoreBLL();
-            PrintTableList printtablelist = new PrintTableList();
-            PrintTable printtable = new PrintTable();
+            PrintTableList printtablelist;
+            PrintTable printtable;
 
             dt = objPharm.MedicineListforApproval("", "", 0);
 
@@ -103,7 +101,7 @@ public partial class Store_StorePrint : System.Web.UI.Page
                                 case "Date":
                                     // The date is written as dd/MM/yyyy. It is the only data
                                     // column here that is not HTML-encoded.
-                                    sb.AppendLine("<td style='" + printfield.ItemStyle + printtable.ItemDefaultCellStyle + "'>" + Strings.StrConv(new GenFunction().GetDateString(Convert.ToDateTime(dt.Rows[i]["NRD_DATE"]), "dd/MM/yyyy"), VbStrConv.ProperCase) + "</td>");
+                                    sb.AppendLine("<td style='" + printfield.ItemStyle + printtable.ItemDefaultCellStyle + "'>" + Strings.StrConv(objGenFun.GetDateString(Convert.ToDateTime(dt.Rows[i]["NRD_DATE"]), "dd/MM/yyyy"), VbStrConv.ProperCase) + "</td>");
 
                                     break;
                                 case "Doctor":

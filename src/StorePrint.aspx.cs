@@ -59,7 +59,7 @@ public partial class Store_StorePrint : System.Web.UI.Page
     {
         try
         {
-            DataTable dtReport = new DataTable();
+            DataTable dtReport;
             int Slno = 0;
             StringBuilder sbBody = new StringBuilder();
             PharmacyStoreBLL objStoreBLL = new PharmacyStoreBLL();
@@ -69,8 +69,7 @@ public partial class Store_StorePrint : System.Web.UI.Page
             int grnqtydigit;
             int mrpdigit;
             int invdigit;
-            DataTable dthsp = new DataTable();
-            dthsp = new PharmacyStoreBLL().GetInventorySettingsForHospital();
+            DataTable dthsp = objStoreBLL.GetInventorySettingsForHospital();
             // Only the first settings row is read. Every quantity, rate and amount cell is
             // formatted with the inventory decimal places; the MRP decimal places are read but not
             // used in the cells.
@@ -112,10 +111,8 @@ public partial class Store_StorePrint : System.Web.UI.Page
 
             if (dtReport.Rows.Count > 0)
             {
-                PrintTableList objPT = new PrintTableList();
-                PrintTable objTable = new PrintTable();
-                objPT = new GenFunction().GetPrintTable(_FileData);
-                objTable = objPT.GetPrintTable("[Item List]");
+                PrintTableList objPT = objGenFun.GetPrintTable(_FileData);
+                PrintTable objTable = objPT.GetPrintTable("[Item List]");
                 sbBody.AppendLine("<table id='tblproList'  cellspacing='0' cellpadding='2' style='" + objTable.TableStyle + "'>");
                 sbBody.AppendLine("<thead>");
                 sbBody.AppendLine("      <tr style='" + objTable.HeaderRowStyle + "' >");
@@ -152,11 +149,10 @@ public partial class Store_StorePrint : System.Web.UI.Page
                     {
                         if (objField.Visible)
                         {
-                            string Id = objField.Id;
                             // Field ids are matched exactly and are case-sensitive. A visible
                             // field with an id not listed here writes no cell, so that row ends up
                             // shorter than the header.
-                            switch (Id)
+                            switch (objField.Id)
                             {
                                 case "Sl#":
 
@@ -224,7 +220,7 @@ public partial class Store_StorePrint : System.Web.UI.Page
                                     {
                                         // The expiry date is formatted as day/month/year, then
                                         // proper-cased by StrConv.
-                                        sbBody.AppendLine("<td style='" + objField.ItemStyle + objTable.ItemDefaultCellStyle + "'>" + Strings.StrConv(new GenFunction().GetDateString(Convert.ToDateTime(dtReport.Rows[i]["EXPDATE"]), "dd/MM/yyyy"), VbStrConv.ProperCase, 0) + "</td>");
+                                        sbBody.AppendLine("<td style='" + objField.ItemStyle + objTable.ItemDefaultCellStyle + "'>" + Strings.StrConv(objGenFun.GetDateString(Convert.ToDateTime(dtReport.Rows[i]["EXPDATE"]), "dd/MM/yyyy"), VbStrConv.ProperCase, 0) + "</td>");
                                     }
                                     else
                                     {
@@ -381,8 +377,7 @@ public partial class Store_StorePrint : System.Web.UI.Page
                 {
                     if (objField.Visible)
                     {
-                        string Id = objField.Id;
-                        switch (Id)
+                        switch (objField.Id)
                         {
                             case "Iss.Qty":
                                 sbBody.AppendLine("<td style='" + objField.FooterStyle + objTable.FooterDefaultCellStyle + "'>Total</td>");
@@ -431,7 +426,7 @@ public partial class Store_StorePrint : System.Web.UI.Page
                 {
                     // The request date uses a 12-hour clock with an AM/PM marker, and the whole
                     // string is upper-cased.
-                    _FileData = _FileData.Replace("[ReqDate]", new GenFunction().GetDateString(Convert.ToDateTime(dtReport.Rows[0]["REQDATE"]), "dd/MM/yyyy hh:mm tt").ToUpper());
+                    _FileData = _FileData.Replace("[ReqDate]", objGenFun.GetDateString(Convert.ToDateTime(dtReport.Rows[0]["REQDATE"]), "dd/MM/yyyy hh:mm tt").ToUpper());
                 }
                 else
                 {
